@@ -1,0 +1,371 @@
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Control;
+using Microsoft.FSharp.Text;
+using Microsoft.FSharp.Collections;
+using FuzzyAdvisor;
+using System.Drawing;
+
+namespace Graphing
+{
+    /// <summary>
+    /// Entry point that starts the message loop with MainForm; Application.Run returns when that
+    /// form closes.
+    /// </summary>
+    internal static class Program
+    {
+        /// <summary>
+        /// Windows Forms needs a single-threaded apartment for the common file dialogs and rich
+        /// text control used by MainForm.
+        /// </summary>
+        [STAThreadAttribute()]
+        public static void Main()
+        {
+            Application.Run(new MyNamespace.MainForm());
+        }
+    }
+}
+
+namespace MyNamespace
+{
+    [Serializable()]
+    public class MainForm : Form
+    {
+        internal Ref<MainForm> SelfRef;
+        internal string StartDirectory;
+        internal FuzzyAdvisorEngine Engine;
+        internal List<object> ItemCache;
+        internal List<FuzzySet> FuzzySets;
+        internal List<object> ChoiceCache;
+        internal List<object> RuleCache;
+        internal string CurrentFilePath;
+        internal MainMenu MainMenuBar;
+        internal MenuItem FileMenu;
+        internal MenuItem OpenMenu;
+        internal MenuItem SaveMenu;
+        internal MenuItem SaveAsMenu;
+        internal MenuItem ExitMenu;
+        internal MenuItem HelpMenu;
+        internal MenuItem AboutMenu;
+        internal TabControl MainTabs;
+        internal TabPage TextTab;
+        internal TabPage ItemsTab;
+        internal TabPage RulesTab;
+        internal TabPage ResultsTab;
+        internal Label InputLabel;
+        internal Label FuzzySetsLabel;
+        internal Label VariablesLabel;
+        internal Label ResultsLabel;
+        internal ListBox FuzzySetsList;
+        internal ListBox VariablesList;
+        internal ListBox RulesList;
+        internal RichTextBox InputBox;
+        internal DataGridView ResultsGrid;
+        internal Button ParseButton;
+        internal Button CalculateButton;
+        internal OpenFileDialog OpenDialog;
+        internal SaveFileDialog SaveDialog;
+        public void InitializeForm()
+        {
+            FormBorderStyle = FormBorderStyle.Sizable;
+            Text = "Fuzzy Logic Parser F# Test";
+            Width = 300;
+            Height = 300;
+
+            // Load clears the item lists before the form is first shown; Closed fires after the
+            // window has closed.
+            Load += new EventHandler(Form_Loading);
+            Closed += new EventHandler(Form_Closing);
+
+            MainTabs.Location = new System.Drawing.Point(5, 5);
+            MainTabs.Height = 260;
+            MainTabs.Width = 280;
+            // Anchored on all four sides so the tabs grow and shrink with the form.
+            MainTabs.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right | AnchorStyles.Bottom;
+
+            MainTabs.TabPages.Add(TextTab);
+            TextTab.Text = "Text";
+            MainTabs.TabPages.Add(ItemsTab);
+            ItemsTab.Text = "Items";
+            MainTabs.TabPages.Add(RulesTab);
+            RulesTab.Text = "Rules";
+            MainTabs.TabPages.Add(ResultsTab);
+            ResultsTab.Text = "Results";
+
+            TextTab.Controls.AddRange(new Control[] { ParseButton, InputLabel, InputBox });
+            ItemsTab.Controls.AddRange(new Control[] { FuzzySetsLabel, FuzzySetsList, VariablesLabel, VariablesList });
+            RulesTab.Controls.AddRange(new Control[] { ResultsLabel, RulesList, CalculateButton });
+            // A control has only one parent, so adding CalculateButton here moves it off RulesTab;
+            // it ends up only on the Results tab.
+            ResultsTab.Controls.AddRange(new Control[] { CalculateButton, ResultsGrid });
+
+            FileMenu.Text = "&File";
+            OpenMenu.Text = "&Open";
+            MenuItem menuItem = OpenMenu;
+            menuItem.Click += new EventHandler(mnuFileOpen_Click);
+            SaveMenu.Text = "&Save";
+            menuItem = SaveMenu;
+            menuItem.Click += new EventHandler(mnuFileSave_Click);
+            SaveAsMenu.Text = "Save &As";
+            menuItem = SaveAsMenu;
+            menuItem.Click += new EventHandler(mnuFileSaveAs_Click);
+            ExitMenu.Text = "E&xit";
+            menuItem = ExitMenu;
+            menuItem.Click += new EventHandler(mnuFileExit_Click);
+            FileMenu.MenuItems.AddRange(new MenuItem[] { OpenMenu, SaveMenu, SaveAsMenu, ExitMenu });
+            HelpMenu.Text = "&Help";
+            AboutMenu.Text = "&About";
+            menuItem = AboutMenu;
+            menuItem.Click += new EventHandler(mnuHelpAbout_Click);
+            HelpMenu.MenuItems.AddRange(new MenuItem[] { AboutMenu });
+            MainMenuBar.MenuItems.AddRange(new MenuItem[] { FileMenu, HelpMenu });
+            Menu = MainMenuBar;
+
+            InputLabel.Text = "Input";
+            InputLabel.Location = new System.Drawing.Point(5, 2);
+            InputLabel.AutoSize = true;
+
+            InputBox.Location = new System.Drawing.Point(5, 19);
+            InputBox.Width = 190;
+            InputBox.Height = 50;
+            InputBox.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right | AnchorStyles.Bottom;
+
+            ParseButton.Text = "&Parse";
+            ParseButton.Location = new System.Drawing.Point(65, 75);
+            // Anchored to the bottom only: it keeps its distance from the bottom edge and shifts
+            // sideways to stay centred as the tab widens.
+            ParseButton.Anchor = AnchorStyles.Bottom;
+            Button button = ParseButton;
+            button.Click += new EventHandler(btnParse_Click);
+
+            FuzzySetsLabel.Text = "Fuzzy Sets";
+            FuzzySetsLabel.Location = new System.Drawing.Point(5, 2);
+            FuzzySetsLabel.Dock = DockStyle.None;
+            FuzzySetsLabel.AutoSize = true;
+
+            FuzzySetsList.Location = new System.Drawing.Point(5, 19);
+            FuzzySetsList.Width = 135;
+            FuzzySetsList.Height = 80;
+            FuzzySetsList.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Bottom;
+            ListBox listBox = FuzzySetsList;
+            listBox.MouseDoubleClick += new MouseEventHandler(lstFuzzySets_DoubleClick);
+
+            VariablesLabel.Text = "Variables";
+            VariablesLabel.Location = new System.Drawing.Point(146, 2);
+            VariablesLabel.AutoSize = true;
+
+            VariablesList.Location = new System.Drawing.Point(146, 19);
+            VariablesList.Width = 50;
+            VariablesList.Height = 80;
+            VariablesList.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right | AnchorStyles.Bottom;
+            listBox = VariablesList;
+            listBox.MouseDoubleClick += new MouseEventHandler(lstVariables_DoubleClick);
+
+            ResultsLabel.Text = "Results";
+            ResultsLabel.Location = new System.Drawing.Point(5, 2);
+            ResultsLabel.AutoSize = true;
+
+            RulesList.Location = new System.Drawing.Point(5, 19);
+            RulesList.Width = 190;
+            RulesList.Height = 80;
+            RulesList.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right | AnchorStyles.Bottom;
+            listBox = RulesList;
+            listBox.MouseDoubleClick += new MouseEventHandler(lstRules_DoubleClick);
+
+            ResultsGrid.Location = new System.Drawing.Point(5, 19);
+            ResultsGrid.Width = 190;
+            ResultsGrid.Height = 50;
+            ResultsGrid.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right | AnchorStyles.Bottom;
+            ResultsGrid.RowHeadersVisible = false;
+            ResultsGrid.ColumnHeadersVisible = true;
+            ResultsGrid.AllowUserToAddRows = false;
+            ResultsGrid.AllowUserToDeleteRows = false;
+            ResultsGrid.AllowUserToOrderColumns = false;
+
+            ResultsGrid.Columns.Add(new DataGridViewTextBoxColumn());
+            // Both columns use Fill, so they share the grid's width and resize with it.
+            ResultsGrid.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+            ResultsGrid.Columns[0].HeaderText = "Choice";
+            ResultsGrid.Columns.Add(new DataGridViewTextBoxColumn());
+            ResultsGrid.Columns[1].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+            ResultsGrid.Columns[1].HeaderText = "Value";
+
+            CalculateButton.Text = "&Calculate";
+            CalculateButton.Location = new System.Drawing.Point(65, 75);
+            CalculateButton.Anchor = AnchorStyles.Bottom;
+            button = CalculateButton;
+            button.Click += new EventHandler(btnCalculate_Click);
+
+            OpenDialog.Filter = "Text files|*.txt|All files|*.*";
+            OpenDialog.FilterIndex = 1;
+            // The directory is copied when the form is set up, so later changes to StartDirectory
+            // do not reach either dialog.
+            OpenDialog.InitialDirectory = StartDirectory;
+
+            SaveDialog.Filter = "Text files|*.txt|All files|*.*";
+            SaveDialog.FilterIndex = 1;
+            SaveDialog.InitialDirectory = StartDirectory;
+
+            Controls.AddRange(new Control[] { MainTabs });
+        }
+
+        public void Form_Loading(object sender, EventArgs e)
+        {
+            FuzzySetsList.Items.Clear();
+            VariablesList.Items.Clear();
+        }
+        public void Form_Closing(object sender, EventArgs e)
+        {
+        }
+        public void mnuFileOpen_Click(object sender, EventArgs e)
+        {
+            OpenDialog.DefaultExt = "txt";
+            if (OpenDialog.ShowDialog() == DialogResult.OK)
+            {
+                CurrentFilePath = OpenDialog.FileName;
+                InputBox.Clear();
+                InputBox.LoadFile(CurrentFilePath);
+            }
+        }
+        public void mnuFileSave_Click(object sender, EventArgs e)
+        {
+            string path = CurrentFilePath;
+            // An empty path means no file has been chosen yet, so Save falls back to Save As and
+            // asks for one.
+            if (string.Equals(path, ""))
+            {
+                mnuFileSaveAs_Click(sender, e);
+            }
+            else
+            {
+                InputBox.SaveFile(CurrentFilePath, RichTextBoxStreamType.PlainText);
+            }
+        }
+        public void mnuFileSaveAs_Click(object sender, EventArgs e)
+        {
+            SaveDialog.DefaultExt = "txt";
+            if (SaveDialog.ShowDialog() == DialogResult.OK)
+            {
+                CurrentFilePath = SaveDialog.FileName;
+                InputBox.SaveFile(CurrentFilePath, RichTextBoxStreamType.PlainText);
+            }
+        }
+        public void mnuFileExit_Click(object sender, EventArgs e)
+        {
+            Close();
+        }
+        public void mnuHelpAbout_Click(object sender, EventArgs e)
+        {
+            new AboutForm().ShowDialog();
+        }
+        public void lstFuzzySets_DoubleClick(object sender, MouseEventArgs e)
+        {
+            // A double-click with nothing selected leaves SelectedItem null; ignore it rather than
+            // fail the cast below.
+            if (FuzzySetsList.SelectedItem == null)
+            {
+                return;
+            }
+            // The cast assumes every entry in this list is a FuzzySet.
+            FuzzySet fuzzySet = (FuzzySet)FuzzySetsList.SelectedItem;
+            new FuzzySetViewerForm(fuzzySet).Show();
+        }
+        public void lstVariables_DoubleClick(object sender, MouseEventArgs e)
+        {
+            if (VariablesList.SelectedItem == null)
+            {
+                return;
+            }
+            FuzzyVariable variable = (FuzzyVariable)VariablesList.SelectedItem;
+            // Builds "name = value" with F# printf; %A prints the value in F#'s own format.
+            string text = FastFunc<string, double>.InvokeFast2<string>(
+                Printf.sprintf<FastFunc<string, FastFunc<double, string>>>(
+                    new Format<FastFunc<string, FastFunc<double, string>>, Unit, string, string, Microsoft.FSharp.Core.Tuple<string, double>>("%s = %A")),
+                variable.ToString(), variable.Value);
+            MessageBox.Show(text + Graphing.MainFormHelpers.FormatMatchingSets(variable, FuzzySets));
+        }
+        public void lstRules_DoubleClick(object sender, MouseEventArgs e)
+        {
+            if (RulesList.SelectedItem == null)
+            {
+                return;
+            }
+            FuzzyRule rule = (FuzzyRule)RulesList.SelectedItem;
+            MessageBox.Show(rule.ToString());
+        }
+        public void btnParse_Click(object sender, EventArgs e)
+        {
+            // Clear every view and start a fresh engine so nothing from an earlier parse survives.
+            FuzzySetsList.Items.Clear();
+            VariablesList.Items.Clear();
+            RulesList.Items.Clear();
+            ResultsGrid.Rows.Clear();
+            Engine = new FuzzyAdvisorEngine();
+            Engine.LoadText(InputBox.Text);
+            // Each engine list is reversed before adding, so the list boxes show items in the
+            // opposite order to the engine's lists.
+            ListModule.iter<FuzzyVariable>(new Graphing.MainFormHelpers.VariableListAdder(this), ListModule.rev<FuzzyVariable>(Engine.FVars));
+            ListModule.iter<FuzzySet>(new Graphing.MainFormHelpers.FuzzySetListAdder(this), ListModule.rev<FuzzySet>(Engine.FSets));
+            ListModule.iter<FuzzyRule>(new Graphing.MainFormHelpers.RuleListAdder(this), ListModule.rev<FuzzyRule>(Engine.FRules));
+            // Choices are listed before any calculation, so the grid shows them without computed
+            // scores until Calculate is pressed.
+            ListModule.iter(new Graphing.MainFormHelpers.ValueRowAppender(this), ListModule.rev(Engine.FChoices));
+        }
+        public void btnCalculate_Click(object sender, EventArgs e)
+        {
+            // Engine is assigned only in btnParse_Click, so Parse must run before Calculate.
+            Engine.get_CalculateChoices();
+            ResultsGrid.Rows.Clear();
+            // Unlike in btnParse_Click, the list is not reversed here, because the sort below sets
+            // the final row order.
+            ListModule.iter(new Graphing.MainFormHelpers.DoubleRowAppender(this), Engine.FChoices);
+            // Sorting on the Value column in descending order puts the highest-scoring choice in
+            // the first row.
+            ResultsGrid.Sort(ResultsGrid.Columns[1], ListSortDirection.Descending);
+        }
+        /// <summary>
+        /// Walks the F# list recursively, one call per element, and joins one bracketed entry per
+        /// variable. An empty list gives "". Example: variables (a, x, 1) and (b, y, 2.5) give "[a
+        /// x = 1.000000][b y = 2.500000]", because %f prints six decimals.
+        /// </summary>
+        public string FormatVariables(List<FuzzyVariable> variables)
+        {
+            // A non-null _Cons cell means the list has a head; anything else is the empty list.
+            List<FuzzyVariable>._Cons cell = variables as List<FuzzyVariable>._Cons;
+            if (cell != null)
+            {
+                List<FuzzyVariable> rest = cell.__Tail;
+                FuzzyVariable variable = cell.__Head;
+                return string.Concat(
+                    FastFunc<string, string>.InvokeFast3<double, string>(
+                        Printf.sprintf<FastFunc<string, FastFunc<string, FastFunc<double, string>>>>(
+                            new Format<FastFunc<string, FastFunc<string, FastFunc<double, string>>>, Unit, string, string, Microsoft.FSharp.Core.Tuple<string, string, double>>("[%s %s = %f]")),
+                        variable.Name, variable.Context, variable.Value),
+                    FormatVariables(rest));
+            }
+            else { return ""; }
+        }
+        /// <summary>
+        /// Same recursive shape as FormatVariables. Each set gives "[Name Context = Def]", and %A
+        /// prints the Def list of (double, double) pairs in F# list syntax. An empty list gives "".
+        /// </summary>
+        public string FormatSets(List<FuzzySet> sets)
+        {
+            List<FuzzySet>._Cons cell = sets as List<FuzzySet>._Cons;
+            if (cell != null)
+            {
+                List<FuzzySet> rest = cell.__Tail;
+                FuzzySet fuzzySet = cell.__Head;
+                return string.Concat(
+                    FastFunc<string, string>.InvokeFast3<List<Microsoft.FSharp.Core.Tuple<double, double>>, string>(
+                        Printf.sprintf<FastFunc<string, FastFunc<string, FastFunc<List<Microsoft.FSharp.Core.Tuple<double, double>>, string>>>>(
+                            new Format<FastFunc<string, FastFunc<string, FastFunc<List<Microsoft.FSharp.Core.Tuple<double, double>>, string>>>, Unit, string, string, Microsoft.FSharp.Core.Tuple<string, string, List<Microsoft.FSharp.Core.Tuple<double, double>>>>("[%s %s = %A]")),
+                        fuzzySet.Name, fuzzySet.Context, fuzzySet.Def),
+                    FormatSets(rest));
+            }
+            else { return ""; }
+        }
+    }
+}
