@@ -82,6 +82,40 @@ public static partial class FuzzyAdvisor
     }
     throw new Exception(string.Concat("Invalid FuzzySet Value on line ", ((object) line).ToString()));
   }
+  
+  /// <summary>
+  /// Reads the tokens two at a time as (x, y) pairs, in their order. No tokens give the empty list.
+  /// </summary>
+  internal static FSharpList<Tuple<double, double>> ParseValuePairs<T>(T line, FSharpList<string> tokens)
+  {
+    FSharpList<Tuple<double, double>> pairs = FSharpList<Tuple<double, double>>.Empty;
+    while(!tokens.IsEmpty)
+    {
+      // A lone last token is handed on by itself, and ParseValuePair rejects it, so the two
+      // tokens skipped below are always there.
+      pairs = FSharpList<Tuple<double, double>>.Cons(ParseValuePair<T>(line, ListModule.Truncate<string>(2, tokens)), pairs);
+      tokens = tokens.Tail.Tail;
+    }
+    return ListModule.Reverse<Tuple<double, double>>(pairs);
+  }
+  
+  /// <summary>
+  /// The variable already parsed with this name and context. ListModule.Find throws when there is
+  /// none, so a rule on an undeclared variable fails its line.
+  /// </summary>
+  internal static FuzzyAdvisor.FuzzyVariable FindVariable(FSharpList<FuzzyAdvisor.FuzzyVariable> variables, string name, string context)
+  {
+    return ListModule.Find<FuzzyAdvisor.FuzzyVariable>(FSharpFunc<FuzzyAdvisor.FuzzyVariable, bool>.FromConverter(v => string.Equals(v.Name, name) && string.Equals(v.Context, context)), variables);
+  }
+  
+  /// <summary>
+  /// The set already parsed with this name and context; like FindVariable, it throws when there is
+  /// none.
+  /// </summary>
+  internal static FuzzyAdvisor.FuzzySet FindSet(FSharpList<FuzzyAdvisor.FuzzySet> sets, string name, string context)
+  {
+    return ListModule.Find<FuzzyAdvisor.FuzzySet>(FSharpFunc<FuzzyAdvisor.FuzzySet, bool>.FromConverter(s => string.Equals(s.Name, name) && string.Equals(s.Context, context)), sets);
+  }
   [Serializable]
   internal class ChoiceMatches : FSharpFunc<Tuple<string, double>, bool>
   {
@@ -126,6 +160,11 @@ public static partial class FuzzyAdvisor
   internal partial class LineLoader : OptimizedClosures.FSharpFunc<int, string, int>
   {
     public FuzzyAdvisor.FuzzyAdvisorEngine @this;
+
+    public LineLoader(FuzzyAdvisor.FuzzyAdvisorEngine @this)
+    {
+      this.@this = @this;
+    }
 
     public override int Invoke(int iLine, string x)
     {

@@ -45,7 +45,7 @@ public static class FuzzySets {
   }
 
   /// <summary>
-  /// This is null until Demo._main has assigned SampleVariable.
+  /// This is null until Demo.Main has assigned SampleVariable.
   /// </summary>
   public static Variable DefaultVariable {
     get { return App.Demo.SampleVariable; }
@@ -168,7 +168,7 @@ public static class FuzzySets {
 
 namespace App {
   internal static class Demo {
-    public static void _main() {
+    public static void Main() {
       // This must run before DefaultVariable is read below, or the ToString call meets null.
       SampleVariable = new FuzzySets.Variable("A", "B", 1.1);
       FSharpFunc<string, FSharpFunc<double, Microsoft.FSharp.Core.Unit>> print = Microsoft.FSharp.Core.ExtraTopLevelOperators.PrintFormatToTextWriter(Console.Out, new Microsoft.FSharp.Core.PrintfFormat<FSharpFunc<string, FSharpFunc<double, Microsoft.FSharp.Core.Unit>>, TextWriter, Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit>("%s = %A"));

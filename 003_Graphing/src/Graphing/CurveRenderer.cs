@@ -17,12 +17,12 @@ namespace Graphing
         /// seed both, for example with +/- infinity or the first point, before the first call. An
         /// empty list leaves both unchanged.
         /// </summary>
-        internal static void AccumulateXRange(FSharpGraph graph, List<CurvePoint> points)
+        internal static void AccumulateXRange(FSharpGraph graph, FSharpList<CurvePoint> points)
         {
-            while (points is List<CurvePoint>._Cons)
+            while (points.IsCons)
             {
-                CurvePoint point = ((List<CurvePoint>._Cons)points).__Head;
-                List<CurvePoint> rest = ((List<CurvePoint>._Cons)points).__Tail;
+                CurvePoint point = points.Head;
+                FSharpList<CurvePoint> rest = points.Tail;
                 // The two checks are independent rather than an else-if, so that a single point
                 // can set both the minimum and the maximum when the range starts out inverted.
                 if (point.CurrentX < graph.DataXMinimum)
@@ -37,12 +37,12 @@ namespace Graphing
         /// Same rule as the X pass: it widens the Y range only, so seed DataYMinimum and
         /// DataYMaximum before the first call. An empty list changes nothing.
         /// </summary>
-        internal static void AccumulateYRange(FSharpGraph graph, List<CurvePoint> points)
+        internal static void AccumulateYRange(FSharpGraph graph, FSharpList<CurvePoint> points)
         {
-            while (points is List<CurvePoint>._Cons)
+            while (points.IsCons)
             {
-                CurvePoint point = ((List<CurvePoint>._Cons)points).__Head;
-                List<CurvePoint> rest = ((List<CurvePoint>._Cons)points).__Tail;
+                CurvePoint point = points.Head;
+                FSharpList<CurvePoint> rest = points.Tail;
                 if (point.CurrentY < graph.DataYMinimum)
                     graph.DataYMinimum = point.CurrentY;
                 if (point.CurrentY > graph.DataYMaximum)
@@ -55,12 +55,12 @@ namespace Graphing
         /// Draws a filled circle centred on each point. Selected points use selectedColor and all
         /// others use unselectedColor.
         /// </summary>
-        internal static void DrawPointMarkers(FSharpGraph graph, Graphics graphics, Color selectedColor, Color unselectedColor, int size, List<CurvePoint> points)
+        internal static void DrawPointMarkers(FSharpGraph graph, Graphics graphics, Color selectedColor, Color unselectedColor, int size, FSharpList<CurvePoint> points)
         {
-            while (points is List<CurvePoint>._Cons)
+            while (points.IsCons)
             {
-                List<CurvePoint> rest = ((List<CurvePoint>._Cons)points).__Tail;
-                CurvePoint point = ((List<CurvePoint>._Cons)points).__Head;
+                FSharpList<CurvePoint> rest = points.Tail;
+                CurvePoint point = points.Head;
                 // Maps data to pixels. ScaleXMax must differ from ScaleXMin, and the same holds
                 // for Y, or the division gives an infinite or NaN result. For example, with an X
                 // scale of 0..10, x = 2.5, PlotLeft = 20 and PlotWidth = 200, relativeX is 0.25
@@ -90,18 +90,18 @@ namespace Graphing
         /// Joins each pair of consecutive points with a straight line, so n points give n - 1
         /// lines. An empty list or a single point draws nothing.
         /// </summary>
-        internal static void DrawCurveSegments(FSharpGraph graph, Graphics graphics, Color lineColor, List<CurvePoint> points)
+        internal static void DrawCurveSegments(FSharpGraph graph, Graphics graphics, Color lineColor, FSharpList<CurvePoint> points)
         {
-            while (points is List<CurvePoint>._Cons)
+            while (points.IsCons)
             {
-                List<CurvePoint> tail = ((List<CurvePoint>._Cons)points).__Tail;
+                FSharpList<CurvePoint> tail = points.Tail;
                 // Stops once no second point is left, so a lone trailing point is never used as
                 // the start of a line.
-                if (!(tail is List<CurvePoint>._Cons))
+                if (tail.IsEmpty)
                     break;
-                List<CurvePoint> rest = ((List<CurvePoint>._Cons)tail).__Tail;
-                CurvePoint end = ((List<CurvePoint>._Cons)tail).__Head;
-                CurvePoint start = ((List<CurvePoint>._Cons)points).__Head;
+                FSharpList<CurvePoint> rest = tail.Tail;
+                CurvePoint end = tail.Head;
+                CurvePoint start = points.Head;
                 // Uses the same mapping and the same Y flip as DrawPointMarkers, so the lines pass
                 // through the centres of the markers.
                 double startX = (start.CurrentX - graph.ScaleXMin) / (graph.ScaleXMax - graph.ScaleXMin);
@@ -115,19 +115,19 @@ namespace Graphing
                 graphics.DrawLine(new Pen(lineColor), x1, y1, x2, y2);
                 // Pushing end back onto the rest makes it the start of the next line, so the
                 // segments join up without gaps.
-                points = new List<CurvePoint>._Cons(end, rest);
+                points = FSharpList<CurvePoint>.Cons(end, rest);
             }
         }
 
         /// <summary>
         /// Curves are drawn in list order, so later curves paint over earlier ones.
         /// </summary>
-        internal static void PaintCurves(FSharpGraph graph, PaintEventArgs e, List<GraphCurve> curves)
+        internal static void PaintCurves(FSharpGraph graph, PaintEventArgs e, FSharpList<GraphCurve> curves)
         {
-            while (curves is List<GraphCurve>._Cons)
+            while (curves.IsCons)
             {
-                List<GraphCurve> rest = ((List<GraphCurve>._Cons)curves).__Tail;
-                GraphCurve curve = ((List<GraphCurve>._Cons)curves).__Head;
+                FSharpList<GraphCurve> rest = curves.Tail;
+                GraphCurve curve = curves.Head;
                 if (curve.ShowCurveFlag)
                 {
                     // Lines are drawn before markers so that the markers sit on top of the lines
@@ -147,7 +147,7 @@ namespace Graphing
         /// which is represented here by null.
         /// </summary>
         [Serializable]
-        internal class YRangeUpdater : Microsoft.FSharp.Core.FastFunc<GraphCurve, Microsoft.FSharp.Core.Unit>
+        internal class YRangeUpdater : Microsoft.FSharp.Core.FSharpFunc<GraphCurve, Microsoft.FSharp.Core.Unit>
         {
             public FSharpGraph @this;
             public override Microsoft.FSharp.Core.Unit Invoke(GraphCurve x)
@@ -162,7 +162,7 @@ namespace Graphing
         /// points.
         /// </summary>
         [Serializable]
-        internal class XRangeUpdater : Microsoft.FSharp.Core.FastFunc<GraphCurve, Microsoft.FSharp.Core.Unit>
+        internal class XRangeUpdater : Microsoft.FSharp.Core.FSharpFunc<GraphCurve, Microsoft.FSharp.Core.Unit>
         {
             public FSharpGraph @this;
             public override Microsoft.FSharp.Core.Unit Invoke(GraphCurve x)
@@ -186,7 +186,7 @@ namespace Graphing
 
         [Serializable]
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Auto), Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Closure)]
-        internal sealed class SizeChangedEvent : Microsoft.FSharp.Control.IEvent<EventHandler, EventArgs>
+        internal sealed class SizeChangedEvent : Microsoft.FSharp.Control.IDelegateEvent<EventHandler>
         {
             public FSharpGraph @this;
             public void AddHandler(EventHandler h)
@@ -197,7 +197,7 @@ namespace Graphing
             {
                 ((Control)this.@this).SizeChanged -= h;
             }
-            public void Add(Microsoft.FSharp.Core.FastFunc<EventArgs, Microsoft.FSharp.Core.Unit> f)
+            public void Add(Microsoft.FSharp.Core.FSharpFunc<EventArgs, Microsoft.FSharp.Core.Unit> f)
             {
                 ((Control)this.@this).SizeChanged += new EventHandler(new CurveRenderer.SizeChangedAdapter(f).Invoke);
             }
@@ -207,8 +207,8 @@ namespace Graphing
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Auto), Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Closure)]
         internal sealed class SizeChangedAdapter
         {
-            public Microsoft.FSharp.Core.FastFunc<EventArgs, Microsoft.FSharp.Core.Unit> eventDelegate;
-            public SizeChangedAdapter(Microsoft.FSharp.Core.FastFunc<EventArgs, Microsoft.FSharp.Core.Unit> eventDelegate)
+            public Microsoft.FSharp.Core.FSharpFunc<EventArgs, Microsoft.FSharp.Core.Unit> eventDelegate;
+            public SizeChangedAdapter(Microsoft.FSharp.Core.FSharpFunc<EventArgs, Microsoft.FSharp.Core.Unit> eventDelegate)
             {
                 this.eventDelegate = eventDelegate;
             }
@@ -232,7 +232,7 @@ namespace Graphing
 
         [Serializable]
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Auto), Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Closure)]
-        internal sealed class MouseUpEvent : Microsoft.FSharp.Control.IEvent<MouseEventHandler, MouseEventArgs>
+        internal sealed class MouseUpEvent : Microsoft.FSharp.Control.IDelegateEvent<MouseEventHandler>
         {
             public FSharpGraph @this;
             public void AddHandler(MouseEventHandler h)
@@ -243,7 +243,7 @@ namespace Graphing
             {
                 ((Control)this.@this).MouseUp -= h;
             }
-            public void Add(Microsoft.FSharp.Core.FastFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> f)
+            public void Add(Microsoft.FSharp.Core.FSharpFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> f)
             {
                 ((Control)this.@this).MouseUp += new MouseEventHandler(new CurveRenderer.MouseUpAdapter(f).Invoke);
             }
@@ -253,8 +253,8 @@ namespace Graphing
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Auto), Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Closure)]
         internal sealed class MouseUpAdapter
         {
-            public Microsoft.FSharp.Core.FastFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> eventDelegate;
-            public MouseUpAdapter(Microsoft.FSharp.Core.FastFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> eventDelegate)
+            public Microsoft.FSharp.Core.FSharpFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> eventDelegate;
+            public MouseUpAdapter(Microsoft.FSharp.Core.FSharpFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> eventDelegate)
             {
                 this.eventDelegate = eventDelegate;
             }
@@ -278,7 +278,7 @@ namespace Graphing
 
         [Serializable]
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Auto), Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Closure)]
-        internal sealed class MouseDownEvent : Microsoft.FSharp.Control.IEvent<MouseEventHandler, MouseEventArgs>
+        internal sealed class MouseDownEvent : Microsoft.FSharp.Control.IDelegateEvent<MouseEventHandler>
         {
             public FSharpGraph @this;
             public void AddHandler(MouseEventHandler h)
@@ -289,7 +289,7 @@ namespace Graphing
             {
                 ((Control)this.@this).MouseDown -= h;
             }
-            public void Add(Microsoft.FSharp.Core.FastFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> f)
+            public void Add(Microsoft.FSharp.Core.FSharpFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> f)
             {
                 ((Control)this.@this).MouseDown += new MouseEventHandler(new CurveRenderer.MouseDownAdapter(f).Invoke);
             }
@@ -299,8 +299,8 @@ namespace Graphing
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Auto), Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Closure)]
         internal sealed class MouseDownAdapter
         {
-            public Microsoft.FSharp.Core.FastFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> eventDelegate;
-            public MouseDownAdapter(Microsoft.FSharp.Core.FastFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> eventDelegate)
+            public Microsoft.FSharp.Core.FSharpFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> eventDelegate;
+            public MouseDownAdapter(Microsoft.FSharp.Core.FSharpFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> eventDelegate)
             {
                 this.eventDelegate = eventDelegate;
             }
@@ -324,7 +324,7 @@ namespace Graphing
 
         [Serializable]
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Auto), Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Closure)]
-        internal sealed class MouseMoveEvent : Microsoft.FSharp.Control.IEvent<MouseEventHandler, MouseEventArgs>
+        internal sealed class MouseMoveEvent : Microsoft.FSharp.Control.IDelegateEvent<MouseEventHandler>
         {
             public FSharpGraph @this;
             public void AddHandler(MouseEventHandler h)
@@ -335,7 +335,7 @@ namespace Graphing
             {
                 ((Control)this.@this).MouseMove -= h;
             }
-            public void Add(Microsoft.FSharp.Core.FastFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> f)
+            public void Add(Microsoft.FSharp.Core.FSharpFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> f)
             {
                 ((Control)this.@this).MouseMove += new MouseEventHandler(new CurveRenderer.MouseMoveAdapter(f).Invoke);
             }
@@ -345,8 +345,8 @@ namespace Graphing
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Auto), Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Closure)]
         internal sealed class MouseMoveAdapter
         {
-            public Microsoft.FSharp.Core.FastFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> eventDelegate;
-            public MouseMoveAdapter(Microsoft.FSharp.Core.FastFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> eventDelegate)
+            public Microsoft.FSharp.Core.FSharpFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> eventDelegate;
+            public MouseMoveAdapter(Microsoft.FSharp.Core.FSharpFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> eventDelegate)
             {
                 this.eventDelegate = eventDelegate;
             }
@@ -370,7 +370,7 @@ namespace Graphing
 
         [Serializable]
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Auto), Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Closure)]
-        internal sealed class GraphPaintEvent : Microsoft.FSharp.Control.IEvent<PaintEventHandler, PaintEventArgs>
+        internal sealed class GraphPaintEvent : Microsoft.FSharp.Control.IDelegateEvent<PaintEventHandler>
         {
             public FSharpGraph @this;
             public void AddHandler(PaintEventHandler h)
@@ -381,7 +381,7 @@ namespace Graphing
             {
                 ((Control)this.@this).Paint -= h;
             }
-            public void Add(Microsoft.FSharp.Core.FastFunc<PaintEventArgs, Microsoft.FSharp.Core.Unit> f)
+            public void Add(Microsoft.FSharp.Core.FSharpFunc<PaintEventArgs, Microsoft.FSharp.Core.Unit> f)
             {
                 ((Control)this.@this).Paint += new PaintEventHandler(new CurveRenderer.GraphPaintAdapter(f).Invoke);
             }
@@ -391,8 +391,8 @@ namespace Graphing
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Auto), Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Closure)]
         internal sealed class GraphPaintAdapter
         {
-            public Microsoft.FSharp.Core.FastFunc<PaintEventArgs, Microsoft.FSharp.Core.Unit> eventDelegate;
-            public GraphPaintAdapter(Microsoft.FSharp.Core.FastFunc<PaintEventArgs, Microsoft.FSharp.Core.Unit> eventDelegate)
+            public Microsoft.FSharp.Core.FSharpFunc<PaintEventArgs, Microsoft.FSharp.Core.Unit> eventDelegate;
+            public GraphPaintAdapter(Microsoft.FSharp.Core.FSharpFunc<PaintEventArgs, Microsoft.FSharp.Core.Unit> eventDelegate)
             {
                 this.eventDelegate = eventDelegate;
             }
@@ -403,7 +403,7 @@ namespace Graphing
         }
 
         [Serializable]
-        internal class DoubleBinaryAction : Microsoft.FSharp.Core.OptimizedClosures.FastFunc2<double, double, Microsoft.FSharp.Core.Unit>
+        internal class DoubleBinaryAction : Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<double, double, Microsoft.FSharp.Core.Unit>
         {
             public override Microsoft.FSharp.Core.Unit Invoke(double _arg2, double _arg1)
             {

@@ -5,7 +5,7 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Text;
 using Microsoft.FSharp.Collections;
-using FuzzyAdvisor;
+using static FuzzyAdvisor;
 using System.Drawing;
 
 namespace Graphing
@@ -33,13 +33,13 @@ namespace MyNamespace
     [Serializable()]
     public class MainForm : Form
     {
-        internal Ref<MainForm> SelfRef;
+        internal FSharpRef<MainForm> SelfRef;
         internal string StartDirectory;
         internal FuzzyAdvisorEngine Engine;
-        internal List<object> ItemCache;
-        internal List<FuzzySet> FuzzySets;
-        internal List<object> ChoiceCache;
-        internal List<object> RuleCache;
+        internal FSharpList<object> ItemCache;
+        internal FSharpList<FuzzySet> FuzzySets;
+        internal FSharpList<object> ChoiceCache;
+        internal FSharpList<object> RuleCache;
         internal string CurrentFilePath;
         internal MainMenu MainMenuBar;
         internal MenuItem FileMenu;
@@ -67,6 +67,39 @@ namespace MyNamespace
         internal Button CalculateButton;
         internal OpenFileDialog OpenDialog;
         internal SaveFileDialog SaveDialog;
+
+        public MainForm()
+        {
+            StartDirectory = Environment.CurrentDirectory;
+            CurrentFilePath = "";
+            MainMenuBar = new MainMenu();
+            FileMenu = new MenuItem();
+            OpenMenu = new MenuItem();
+            SaveMenu = new MenuItem();
+            SaveAsMenu = new MenuItem();
+            ExitMenu = new MenuItem();
+            HelpMenu = new MenuItem();
+            AboutMenu = new MenuItem();
+            MainTabs = new TabControl();
+            TextTab = new TabPage();
+            ItemsTab = new TabPage();
+            RulesTab = new TabPage();
+            ResultsTab = new TabPage();
+            InputLabel = new Label();
+            FuzzySetsLabel = new Label();
+            VariablesLabel = new Label();
+            ResultsLabel = new Label();
+            FuzzySetsList = new ListBox();
+            VariablesList = new ListBox();
+            RulesList = new ListBox();
+            InputBox = new RichTextBox();
+            ResultsGrid = new DataGridView();
+            ParseButton = new Button();
+            CalculateButton = new Button();
+            OpenDialog = new OpenFileDialog();
+            SaveDialog = new SaveFileDialog();
+            InitializeForm();
+        }
         public void InitializeForm()
         {
             FormBorderStyle = FormBorderStyle.Sizable;
@@ -226,7 +259,7 @@ namespace MyNamespace
             {
                 CurrentFilePath = OpenDialog.FileName;
                 InputBox.Clear();
-                InputBox.LoadFile(CurrentFilePath);
+                InputBox.LoadFile(CurrentFilePath, RichTextBoxStreamType.PlainText);
             }
         }
         public void mnuFileSave_Click(object sender, EventArgs e)
@@ -280,9 +313,9 @@ namespace MyNamespace
             }
             FuzzyVariable variable = (FuzzyVariable)VariablesList.SelectedItem;
             // Builds "name = value" with F# printf; %A prints the value in F#'s own format.
-            string text = FastFunc<string, double>.InvokeFast2<string>(
-                Printf.sprintf<FastFunc<string, FastFunc<double, string>>>(
-                    new Format<FastFunc<string, FastFunc<double, string>>, Unit, string, string, Microsoft.FSharp.Core.Tuple<string, double>>("%s = %A")),
+            string text = FSharpFunc<string, double>.InvokeFast<string>(
+                ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<string, FSharpFunc<double, string>>>(
+                    new PrintfFormat<FSharpFunc<string, FSharpFunc<double, string>>, Unit, string, string, System.Tuple<string, double>>("%s = %A")),
                 variable.ToString(), variable.Value);
             MessageBox.Show(text + Graphing.MainFormHelpers.FormatMatchingSets(variable, FuzzySets));
         }
@@ -304,14 +337,15 @@ namespace MyNamespace
             ResultsGrid.Rows.Clear();
             Engine = new FuzzyAdvisorEngine();
             Engine.LoadText(InputBox.Text);
+            FuzzySets = Engine.FSets;
             // Each engine list is reversed before adding, so the list boxes show items in the
             // opposite order to the engine's lists.
-            ListModule.iter<FuzzyVariable>(new Graphing.MainFormHelpers.VariableListAdder(this), ListModule.rev<FuzzyVariable>(Engine.FVars));
-            ListModule.iter<FuzzySet>(new Graphing.MainFormHelpers.FuzzySetListAdder(this), ListModule.rev<FuzzySet>(Engine.FSets));
-            ListModule.iter<FuzzyRule>(new Graphing.MainFormHelpers.RuleListAdder(this), ListModule.rev<FuzzyRule>(Engine.FRules));
+            ListModule.Iterate<FuzzyVariable>(new Graphing.MainFormHelpers.VariableListAdder(this), ListModule.Reverse<FuzzyVariable>(Engine.FVars));
+            ListModule.Iterate<FuzzySet>(new Graphing.MainFormHelpers.FuzzySetListAdder(this), ListModule.Reverse<FuzzySet>(Engine.FSets));
+            ListModule.Iterate<FuzzyRule>(new Graphing.MainFormHelpers.RuleListAdder(this), ListModule.Reverse<FuzzyRule>(Engine.FRules));
             // Choices are listed before any calculation, so the grid shows them without computed
             // scores until Calculate is pressed.
-            ListModule.iter(new Graphing.MainFormHelpers.ValueRowAppender(this), ListModule.rev(Engine.FChoices));
+            ListModule.Iterate(new Graphing.MainFormHelpers.ValueRowAppender(this), ListModule.Reverse(Engine.FChoices));
         }
         public void btnCalculate_Click(object sender, EventArgs e)
         {
@@ -320,7 +354,7 @@ namespace MyNamespace
             ResultsGrid.Rows.Clear();
             // Unlike in btnParse_Click, the list is not reversed here, because the sort below sets
             // the final row order.
-            ListModule.iter(new Graphing.MainFormHelpers.DoubleRowAppender(this), Engine.FChoices);
+            ListModule.Iterate(new Graphing.MainFormHelpers.DoubleRowAppender(this), Engine.FChoices);
             // Sorting on the Value column in descending order puts the highest-scoring choice in
             // the first row.
             ResultsGrid.Sort(ResultsGrid.Columns[1], ListSortDirection.Descending);
@@ -330,18 +364,17 @@ namespace MyNamespace
         /// variable. An empty list gives "". Example: variables (a, x, 1) and (b, y, 2.5) give "[a
         /// x = 1.000000][b y = 2.500000]", because %f prints six decimals.
         /// </summary>
-        public string FormatVariables(List<FuzzyVariable> variables)
+        public string FormatVariables(FSharpList<FuzzyVariable> variables)
         {
-            // A non-null _Cons cell means the list has a head; anything else is the empty list.
-            List<FuzzyVariable>._Cons cell = variables as List<FuzzyVariable>._Cons;
-            if (cell != null)
+            // A cons cell means the list has a head; anything else is the empty list.
+            if (variables.IsCons)
             {
-                List<FuzzyVariable> rest = cell.__Tail;
-                FuzzyVariable variable = cell.__Head;
+                FSharpList<FuzzyVariable> rest = variables.Tail;
+                FuzzyVariable variable = variables.Head;
                 return string.Concat(
-                    FastFunc<string, string>.InvokeFast3<double, string>(
-                        Printf.sprintf<FastFunc<string, FastFunc<string, FastFunc<double, string>>>>(
-                            new Format<FastFunc<string, FastFunc<string, FastFunc<double, string>>>, Unit, string, string, Microsoft.FSharp.Core.Tuple<string, string, double>>("[%s %s = %f]")),
+                    FSharpFunc<string, string>.InvokeFast<double, string>(
+                        ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<string, FSharpFunc<string, FSharpFunc<double, string>>>>(
+                            new PrintfFormat<FSharpFunc<string, FSharpFunc<string, FSharpFunc<double, string>>>, Unit, string, string, System.Tuple<string, string, double>>("[%s %s = %f]")),
                         variable.Name, variable.Context, variable.Value),
                     FormatVariables(rest));
             }
@@ -351,17 +384,16 @@ namespace MyNamespace
         /// Same recursive shape as FormatVariables. Each set gives "[Name Context = Def]", and %A
         /// prints the Def list of (double, double) pairs in F# list syntax. An empty list gives "".
         /// </summary>
-        public string FormatSets(List<FuzzySet> sets)
+        public string FormatSets(FSharpList<FuzzySet> sets)
         {
-            List<FuzzySet>._Cons cell = sets as List<FuzzySet>._Cons;
-            if (cell != null)
+            if (sets.IsCons)
             {
-                List<FuzzySet> rest = cell.__Tail;
-                FuzzySet fuzzySet = cell.__Head;
+                FSharpList<FuzzySet> rest = sets.Tail;
+                FuzzySet fuzzySet = sets.Head;
                 return string.Concat(
-                    FastFunc<string, string>.InvokeFast3<List<Microsoft.FSharp.Core.Tuple<double, double>>, string>(
-                        Printf.sprintf<FastFunc<string, FastFunc<string, FastFunc<List<Microsoft.FSharp.Core.Tuple<double, double>>, string>>>>(
-                            new Format<FastFunc<string, FastFunc<string, FastFunc<List<Microsoft.FSharp.Core.Tuple<double, double>>, string>>>, Unit, string, string, Microsoft.FSharp.Core.Tuple<string, string, List<Microsoft.FSharp.Core.Tuple<double, double>>>>("[%s %s = %A]")),
+                    FSharpFunc<string, string>.InvokeFast<FSharpList<System.Tuple<double, double>>, string>(
+                        ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<string, FSharpFunc<string, FSharpFunc<FSharpList<System.Tuple<double, double>>, string>>>>(
+                            new PrintfFormat<FSharpFunc<string, FSharpFunc<string, FSharpFunc<FSharpList<System.Tuple<double, double>>, string>>>, Unit, string, string, System.Tuple<string, string, FSharpList<System.Tuple<double, double>>>>("[%s %s = %A]")),
                         fuzzySet.Name, fuzzySet.Context, fuzzySet.Def),
                     FormatSets(rest));
             }

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-using FuzzyAdvisor;
+using static FuzzyAdvisor;
 
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Text;
@@ -16,7 +16,7 @@ namespace Graphing
 	/// </summary>
 	internal static class MainFormHelpers
 	{
-		internal static string FormatMatchingSets(FuzzyVariable c, Microsoft.FSharp.Collections.List<FuzzySet> fsets)
+		internal static string FormatMatchingSets(FuzzyVariable c, Microsoft.FSharp.Collections.FSharpList<FuzzySet> fsets)
 		{
 			string result = "";
 			foreach (FuzzySet e in fsets) {
@@ -31,26 +31,86 @@ namespace Graphing
 		
 		private static string FormatMembership(string name, double value)
 		{
-			var format = new Format<FastFunc<string, FastFunc<double, string>>, Unit, string, string, Microsoft.FSharp.Core.Tuple<string, double>>("\n\r %s -> %A");
-			FastFunc<string, FastFunc<double, string>> printer = Printf.sprintf(format);
+			var format = new PrintfFormat<FSharpFunc<string, FSharpFunc<double, string>>, Unit, string, string, System.Tuple<string, double>>("\n\r %s -> %A");
+			FSharpFunc<string, FSharpFunc<double, string>> printer = ExtraTopLevelOperators.PrintFormatToString(format);
 			return printer.Invoke(name).Invoke(value);
 		}
 		
 		internal static void AppendObjectRow<T, U>(MainForm c, T e, U s)
 		{
 			// Rows.Add returns the new row's index, and the cells are filled through it.
-			DataGridViewRow row = c.dgvFuzzyAllocationDegree.Rows[c.dgvFuzzyAllocationDegree.Rows.Add()];
+			DataGridViewRow row = c.ResultsGrid.Rows[c.ResultsGrid.Rows.Add()];
 			row.Cells[0].Value = e;
 			row.Cells[1].Value = s.ToString();
 		}
 		
 		internal static void AppendFormattedRow<T>(MainForm c, T e, double s)
 		{
-			DataGridViewRow row = c.dgvFuzzyAllocationDegree.Rows[c.dgvFuzzyAllocationDegree.Rows.Add()];
+			DataGridViewRow row = c.ResultsGrid.Rows[c.ResultsGrid.Rows.Add()];
 			row.Cells[0].Value = e;
 			// "%5.3f" pads to five characters, so 0.5 becomes "0.500".
-			var format = new Format<FastFunc<double, string>, Unit, string, string, double>("%5.3f");
-			row.Cells[1].Value = Printf.sprintf(format).Invoke(s);
+			var format = new PrintfFormat<FSharpFunc<double, string>, Unit, string, string, double>("%5.3f");
+			row.Cells[1].Value = ExtraTopLevelOperators.PrintFormatToString(format).Invoke(s);
+		}
+		
+		/// <summary>
+		/// The F# function that adds each item it is given to one of the form's list boxes.
+		/// </summary>
+		[Serializable]
+		internal class ListAdder<T> : FSharpFunc<T, Unit>
+		{
+			public ListBox list;
+			public ListAdder(ListBox list)
+			{
+				this.list = list;
+			}
+			public override Unit Invoke(T x)
+			{
+				list.Items.Add(x);
+				return null;
+			}
+		}
+		
+		internal class VariableListAdder : ListAdder<FuzzyVariable> { public VariableListAdder(MainForm c) : base(c.VariablesList) {} }
+		
+		internal class FuzzySetListAdder : ListAdder<FuzzySet> { public FuzzySetListAdder(MainForm c) : base(c.FuzzySetsList) {} }
+		
+		internal class RuleListAdder : ListAdder<FuzzyRule> { public RuleListAdder(MainForm c) : base(c.RulesList) {} }
+		
+		/// <summary>
+		/// Writes each (choice, score) it is given as a row, the score as it prints.
+		/// </summary>
+		[Serializable]
+		internal class ValueRowAppender : FSharpFunc<Tuple<string, double>, Unit>
+		{
+			public MainForm c;
+			public ValueRowAppender(MainForm c)
+			{
+				this.c = c;
+			}
+			public override Unit Invoke(Tuple<string, double> x)
+			{
+				AppendObjectRow(c, x.Item1, x.Item2);
+				return null;
+			}
+		}
+		
+		/// <summary>
+		/// Writes each (choice, score) it is given as a row, the score with three decimals.
+		/// </summary>
+		[Serializable]
+		internal class DoubleRowAppender : FSharpFunc<Tuple<string, double>, Unit>
+		{
+			public MainForm c;
+			public DoubleRowAppender(MainForm c)
+			{
+				this.c = c;
+			}
+			public override Unit Invoke(Tuple<string, double> x)
+			{
+				AppendFormattedRow(c, x.Item1, x.Item2);
+				return null;
+			}
 		}
 	}
 }

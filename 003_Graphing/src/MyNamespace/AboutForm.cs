@@ -19,6 +19,18 @@ namespace MyNamespace
         internal Label companyLabel = default(Label);
         internal Label rightsLabel = default(Label);
         internal Button okButton = default(Button);
+
+        public AboutForm()
+        {
+            titleLabel = new Label();
+            versionLabel = new Label();
+            copyrightLabel = new Label();
+            companyLabel = new Label();
+            rightsLabel = new Label();
+            okButton = new Button();
+            get_InitializeForm();
+        }
+
         #region " INITIALIZE FORM "
         /// <summary>
         /// Only sets up properties on controls that already exist. Calling it while any field is
@@ -85,7 +97,7 @@ namespace MyNamespace
         /// <summary>
         /// Starts out null and is not read anywhere in this class.
         /// </summary>
-        internal Ref<AboutForm> selfReference = default(Ref<AboutForm>);
+        internal FSharpRef<AboutForm> selfReference = default(FSharpRef<AboutForm>);
     }
 }
 
@@ -107,7 +119,7 @@ namespace Graphing
 
         [Serializable]
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Auto), Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Closure)]
-        internal sealed class OkButtonClickEvent : Microsoft.FSharp.Control.IEvent<EventHandler, EventArgs>
+        internal sealed class OkButtonClickEvent : Microsoft.FSharp.Control.IDelegateEvent<EventHandler>
         {
             public Button eventTarget;
             public OkButtonClickEvent(Button eventTarget)
@@ -126,7 +138,7 @@ namespace Graphing
             /// Each call creates a new adapter and keeps no reference to it, so a callback added
             /// this way cannot be removed through RemoveHandler.
             /// </summary>
-            public void Add(Microsoft.FSharp.Core.FastFunc<EventArgs, Microsoft.FSharp.Core.Unit> callback)
+            public void Add(Microsoft.FSharp.Core.FSharpFunc<EventArgs, Microsoft.FSharp.Core.Unit> callback)
             {
                 ((Control)eventTarget).Click += new EventHandler(new AboutFormEvents.ClickAdapter(callback).Invoke);
             }
@@ -136,8 +148,8 @@ namespace Graphing
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Auto), Microsoft.FSharp.Core.CompilationMapping(Microsoft.FSharp.Core.SourceConstructFlags.Closure)]
         internal sealed class ClickAdapter
         {
-            public Microsoft.FSharp.Core.FastFunc<EventArgs, Microsoft.FSharp.Core.Unit> eventDelegate;
-            public ClickAdapter(Microsoft.FSharp.Core.FastFunc<EventArgs, Microsoft.FSharp.Core.Unit> eventDelegate)
+            public Microsoft.FSharp.Core.FSharpFunc<EventArgs, Microsoft.FSharp.Core.Unit> eventDelegate;
+            public ClickAdapter(Microsoft.FSharp.Core.FSharpFunc<EventArgs, Microsoft.FSharp.Core.Unit> eventDelegate)
             {
                 this.eventDelegate = eventDelegate;
             }

@@ -78,6 +78,33 @@ namespace MyNamespace{
     
         internal double DataYMaximum;
     
+        public FSharpGraph() {
+            this.Curves = FSharpList<GraphCurve>.Empty;
+            this.AutoScaleXEnabled = true;
+            this.AutoScaleYEnabled = true;
+            this.ScaleXMinimum = 0.0;
+            this.ScaleXMaximum = 1.0;
+            this.ScaleXStep = 0.2;
+            this.ScaleYMinimum = 0.0;
+            this.ScaleYMaximum = 1.0;
+            this.ScaleYStep = 0.2;
+            // Room for the title above the plot, the Y labels on its left and the X labels below
+            // it, which are drawn two tick lengths above the bottom edge.
+            this.TickLength = 10;
+            this.LeftMargin = 40;
+            this.RightMargin = 20;
+            this.TopMargin = 25;
+            this.BottomMargin = 30;
+            this.TitleText = "";
+            this.MouseMoveCallback = new CurveRenderer.DoubleBinaryAction();
+            new CurveRenderer.SizeChangedEvent { @this = this }.AddHandler(new EventHandler(new CurveRenderer.SizeChangedHandler { @this = this }.Invoke));
+            new CurveRenderer.MouseDownEvent { @this = this }.AddHandler(new MouseEventHandler(new CurveRenderer.MouseDownHandler { @this = this }.Invoke));
+            new CurveRenderer.MouseMoveEvent { @this = this }.AddHandler(new MouseEventHandler(new CurveRenderer.MouseMoveHandler { @this = this }.Invoke));
+            new CurveRenderer.MouseUpEvent { @this = this }.AddHandler(new MouseEventHandler(new CurveRenderer.MouseUpHandler { @this = this }.Invoke));
+            new CurveRenderer.GraphPaintEvent { @this = this }.AddHandler(new PaintEventHandler(new CurveRenderer.GraphPaintHandler { @this = this }.Invoke));
+            this.OnSizeChanged(this, EventArgs.Empty);
+        }
+    
         /// <summary>
         /// Disposes the component container only when it was created and disposal is explicit.
         /// </summary>

@@ -26,6 +26,16 @@ namespace MyNamespace{
         internal FSharpGraph Graph;
         internal FuzzyAdvisor.FuzzySet SourceSet;
     
+        public FuzzySetViewerForm(FuzzyAdvisor.FuzzySet fuzzySet) {
+            this.NameLabel = new Label();
+            this.InfoLabel = new Label();
+            this.MouseLabel = new Label();
+            this.MouseCoordsLabel = new Label();
+            this.Graph = new FSharpGraph();
+            this.SourceSet = fuzzySet;
+            this.InitializeForm();
+        }
+
         /// <summary>
         /// Only sets properties and wires events; the label and graph fields must already hold
         /// instances before this runs, or each line dereferences null.
