@@ -117,8 +117,8 @@ namespace MyNamespace{
         }
     
         /// <summary>
-        /// Write-only. OnMouseMove calls it without a null check, so it must be set before the
-        /// mouse enters the plot.
+        /// Write-only. OnMouseMove calls it without a null check; until it is set, the
+        /// constructor's no-op takes the calls.
         /// </summary>
         public FSharpFunc<double,FSharpFunc<double,Unit>> GraphMouseMove {
             set {
