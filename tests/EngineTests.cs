@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -19,11 +20,16 @@ public class EngineTests
     return string.Join(" ", engine.FChoices.Select(c => c.Item1 + "=" + c.Item2.ToString("0.###")));
   }
 
-  [Fact]
-  public void LoadTextThenCalculateScoresTheChoicesHighestFirst()
+  // Under de-DE the comma is the decimal separator: "0.8" must still read as 0.8.
+  [Theory]
+  [InlineData("en-US")]
+  [InlineData("de-DE")]
+  public void LoadTextThenCalculateScoresTheChoicesHighestFirst(string culture)
   {
     var engine = new FuzzyAdvisor.FuzzyAdvisorEngine();
-    engine.LoadText(Weather);
+    CultureInfo before = CultureInfo.CurrentCulture;
+    CultureInfo.CurrentCulture = new CultureInfo(culture);
+    try { engine.LoadText(Weather); } finally { CultureInfo.CurrentCulture = before; }
     Assert.Equal(2, engine.FVars.Length);
     Assert.Equal(3, engine.FSets.Length);
     Assert.Equal(3, engine.FRules.Length);
@@ -38,7 +44,8 @@ public class EngineTests
     string path = Path.GetTempFileName();
     File.WriteAllText(path, Weather);
     var engine = new FuzzyAdvisor.FuzzyAdvisorEngine();
-    engine.LoadFromFile(path);
+    // Another reader holding the file open must not stop the load.
+    using (File.OpenRead(path)) engine.LoadFromFile(path);
     engine.get_CalculateChoices();
     Assert.Equal("Museum=2.4 Beach=1.5", Scores(engine));
     engine.LoadFromFile(path);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 
@@ -75,8 +76,8 @@ public static partial class FuzzyAdvisor
   {
     double first, second;
     if (!tokens.IsEmpty && !tokens.Tail.IsEmpty && tokens.Tail.Tail.IsEmpty
-        && double.TryParse(tokens.Head, out first)
-        && double.TryParse(tokens.Tail.Head, out second))
+        && double.TryParse(tokens.Head, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out first)
+        && double.TryParse(tokens.Tail.Head, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out second))
     {
       return new Tuple<double, double>(first, second);
     }
@@ -307,7 +308,7 @@ public static partial class FuzzyAdvisor
     
     public void LoadFromFile(string filename)
     {
-      using (System.IO.StreamReader reader = new System.IO.StreamReader(System.IO.File.Open(filename, System.IO.FileMode.Open)))
+      using (System.IO.StreamReader reader = new System.IO.StreamReader(System.IO.File.Open(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite)))
       {
         string line = reader.ReadLine();
         int lineCount = 0;
@@ -351,13 +352,13 @@ public static partial class FuzzyAdvisor
       if (string.Equals(keyword, "VAR"))
       {
         // VAR <name> of <context> = <value>
-        if (a.Length >= 5 && string.Equals(a[1], "of") && string.Equals(a[3], "=") && double.TryParse(a[4], out number))
+        if (a.Length >= 5 && string.Equals(a[1], "of") && string.Equals(a[3], "=") && double.TryParse(a[4], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out number))
         {
           variables = FSharpList<FuzzyAdvisor.FuzzyVariable>.Cons(new FuzzyAdvisor.FuzzyVariable(a[0], a[2], number), variables);
           return;
         }
         // VAR <context> <name> = <value>
-        if (a.Length >= 4 && string.Equals(a[2], "=") && double.TryParse(a[3], out number))
+        if (a.Length >= 4 && string.Equals(a[2], "=") && double.TryParse(a[3], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out number))
         {
           variables = FSharpList<FuzzyAdvisor.FuzzyVariable>.Cons(new FuzzyAdvisor.FuzzyVariable(a[1], a[0], number), variables);
           return;
@@ -382,14 +383,14 @@ public static partial class FuzzyAdvisor
         // must come before the IF lines that use them. The set is found by the variable's context.
         FuzzyAdvisor.FuzzyRule rule = null;
         // IF <variable> of <context> is <set> <choice> <weight>
-        if (a.Length >= 7 && string.Equals(a[1], "of") && string.Equals(a[3], "is") && double.TryParse(a[6], out number))
+        if (a.Length >= 7 && string.Equals(a[1], "of") && string.Equals(a[3], "is") && double.TryParse(a[6], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out number))
         {
           // The "of" form is tried first. A line that fits it but has a non-numeric weight falls
           // through to the shorter form, which reads a different token as the weight.
           rule = new FuzzyAdvisor.FuzzyRule(FindVariable(variables, a[0], a[2]), FindSet(sets, a[4], a[2]), a[5], number);
         }
         // IF <context> <variable> is <set> <choice> <weight>
-        else if (a.Length >= 6 && string.Equals(a[2], "is") && double.TryParse(a[5], out number))
+        else if (a.Length >= 6 && string.Equals(a[2], "is") && double.TryParse(a[5], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out number))
         {
           rule = new FuzzyAdvisor.FuzzyRule(FindVariable(variables, a[1], a[0]), FindSet(sets, a[3], a[0]), a[4], number);
         }
