@@ -41,16 +41,20 @@ public class GraphTests
     }
   }
 
+  // A negative minimum off the step and a single value must still lie inside the scale.
   [Theory]
   [InlineData(0.0, 35.0, 0.0, 40.0, 10.0)]
   [InlineData(0.0, 10.0, 0.0, 15.0, 5.0)]
   [InlineData(0.0, 95.0, 0.0, 100.0, 20.0)]
-  public void CalcXScaleHalvesTooFewStepsAndDoublesTooMany(double low, double high, double min, double max, double step)
+  [InlineData(-5.0, 20.0, -10.0, 30.0, 10.0)]
+  [InlineData(5.0, 5.0, 5.0, 5.5, 0.5)]
+  public void CalcScaleCoversThePointsAndHalvesTooFewStepsOrDoublesTooMany(double low, double high, double min, double max, double step)
   {
     using (var graph = new FSharpGraph())
     {
-      graph.Curve(ListModule.OfArray(new[] { new CurvePoint(low, 0.0), new CurvePoint(high, 1.0) }));
+      graph.Curve(ListModule.OfArray(new[] { new CurvePoint(low, low), new CurvePoint(high, high) }));
       Assert.Equal(new[] { min, max, step }, new[] { graph.ScaleXMin, graph.ScaleXMax, graph.ScaleDX });
+      Assert.Equal(new[] { min, max, step }, new[] { graph.ScaleYMin, graph.ScaleYMax, graph.ScaleDY });
     }
   }
 }

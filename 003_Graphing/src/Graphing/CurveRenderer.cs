@@ -76,11 +76,11 @@ namespace Graphing
                 {
                     // Subtracting half the size centres the circle on the point. The halving uses
                     // integer division, so a size of 5 gives an offset of 2.
-                    graphics.FillEllipse(new SolidBrush(selectedColor), pixelX - size / 2, pixelY - size / 2, size, size);
+                    using (SolidBrush brush = new SolidBrush(selectedColor)) graphics.FillEllipse(brush, pixelX - size / 2, pixelY - size / 2, size, size);
                 }
                 else
                 {
-                    graphics.FillEllipse(new SolidBrush(unselectedColor), pixelX - size / 2, pixelY - size / 2, size, size);
+                    using (SolidBrush brush = new SolidBrush(unselectedColor)) graphics.FillEllipse(brush, pixelX - size / 2, pixelY - size / 2, size, size);
                 }
                 points = rest;
             }
@@ -112,7 +112,7 @@ namespace Graphing
                 int y1 = graph.PlotTop + graph.PlotHeight - (int)(startY * graph.PlotHeight);
                 int x2 = graph.PlotLeft + (int)(endX * graph.PlotWidth);
                 int y2 = graph.PlotTop + graph.PlotHeight - (int)(endY * graph.PlotHeight);
-                graphics.DrawLine(new Pen(lineColor), x1, y1, x2, y2);
+                using (Pen pen = new Pen(lineColor)) graphics.DrawLine(pen, x1, y1, x2, y2);
                 // Pushing end back onto the rest makes it the start of the next line, so the
                 // segments join up without gaps.
                 points = FSharpList<CurvePoint>.Cons(end, rest);

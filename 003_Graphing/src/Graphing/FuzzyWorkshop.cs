@@ -291,7 +291,7 @@ namespace MyNamespace
         }
         public void mnuHelpAbout_Click(object sender, EventArgs e)
         {
-            new AboutForm().ShowDialog();
+            using (AboutForm aboutForm = new AboutForm()) aboutForm.ShowDialog();
         }
         public void lstFuzzySets_DoubleClick(object sender, MouseEventArgs e)
         {

@@ -274,12 +274,13 @@ namespace MyNamespace{
         /// Picks a power-of-ten step from the data span and then halves it when there would be
         /// fewer than 3 steps, or doubles it when there would be more than 8. Example: data 0..35
         /// gives a span of 35, step 10, and test steps 0..4, which is 4 and so kept; the scale
-        /// becomes 0..40 with step 10. A zero span makes Log10 negative infinity, and the step is
-        /// then not a usable number.
+        /// becomes 0..40 with step 10. A zero span (one point, or equal values) is replaced by the
+        /// value's own size, at least 1, so the step stays above zero.
         /// </summary>
         public void CalcXScale() {
             this.GetDataXRange();
-            double orderOfScaleStep = Math.Pow(10.0, Math.Truncate(Math.Log10(Math.Abs((this.DataXMaximum - this.DataXMinimum)))));
+            double span = Math.Abs((this.DataXMaximum - this.DataXMinimum));
+            double orderOfScaleStep = Math.Pow(10.0, Math.Truncate(Math.Log10(span == 0.0 ? Math.Max(Math.Abs(this.DataXMaximum), 1.0) : span)));
             double test0 = Math.Truncate(this.DataXMinimum/orderOfScaleStep);
             // The +1 step always puts the maximum strictly above the largest data value, even when
             // that value already falls on a step.
@@ -302,9 +303,9 @@ namespace MyNamespace{
                         break;
                 }
             }
-            // Truncate rounds toward zero, so for a negative minimum the start can land above the
-            // data minimum. Example: -3.5 with step 1 gives -3.
-            double scaleMin = Math.Truncate(this.DataXMinimum/orderOfScaleStep);
+            // Floor rounds down, so for a negative minimum the start stays at or below the data
+            // minimum. Example: -3.5 with step 1 gives -4.
+            double scaleMin = Math.Floor(this.DataXMinimum/orderOfScaleStep);
             double scaleMax = Math.Truncate(this.DataXMaximum/orderOfScaleStep) + 1.0;
             this.ScaleXMinimum = (scaleMin*orderOfScaleStep);
             this.ScaleXMaximum = (scaleMax*orderOfScaleStep);
@@ -317,7 +318,8 @@ namespace MyNamespace{
         /// </summary>
         public void CalcYScale() {
             this.GetDataYRange();
-            double orderOfScaleStep = Math.Pow(10.0, Math.Truncate(Math.Log10(Math.Abs((this.DataYMaximum - this.DataYMinimum)))));
+            double span = Math.Abs((this.DataYMaximum - this.DataYMinimum));
+            double orderOfScaleStep = Math.Pow(10.0, Math.Truncate(Math.Log10(span == 0.0 ? Math.Max(Math.Abs(this.DataYMaximum), 1.0) : span)));
             double test0 = Math.Truncate(this.DataYMinimum/orderOfScaleStep);
             double test1 = Math.Truncate(this.DataYMaximum/orderOfScaleStep) + 1.0;
             {
@@ -338,7 +340,7 @@ namespace MyNamespace{
                         break;
                 }
             }
-            double scaleMin = Math.Truncate(this.DataYMinimum/orderOfScaleStep);
+            double scaleMin = Math.Floor(this.DataYMinimum/orderOfScaleStep);
             double scaleMax = Math.Truncate(this.DataYMaximum/orderOfScaleStep) + 1.0;
             this.ScaleYMinimum = (scaleMin*orderOfScaleStep);
             this.ScaleYMaximum = (scaleMax*orderOfScaleStep);
@@ -411,15 +413,15 @@ namespace MyNamespace{
     
         /// <summary>
         /// Draws background, plot frame, title, tick marks with labels on both axes, and finally
-        /// the curves. Pens and brushes are created on each paint.
+        /// the curves. Pens and brushes are created on each paint and disposed at its end.
         /// </summary>
         public void OnGraphPaint(object sender, PaintEventArgs e) {
             Pen Pen1 = new Pen(Color.Black);
             Pen Pen2 = new Pen(Color.Black);
-            e.Graphics.FillRectangle(new SolidBrush(this.BackColor), 0, 0, (this.Width - 1), (this.Height - 1));
-            e.Graphics.FillRectangle(new SolidBrush(Color.White), this.PlotLeft, this.PlotTop, this.PlotWidth, this.PlotHeight);
+            using (SolidBrush backBrush = new SolidBrush(this.BackColor)) e.Graphics.FillRectangle(backBrush, 0, 0, (this.Width - 1), (this.Height - 1));
+            using (SolidBrush plotBrush = new SolidBrush(Color.White)) e.Graphics.FillRectangle(plotBrush, this.PlotLeft, this.PlotTop, this.PlotWidth, this.PlotHeight);
             e.Graphics.DrawRectangle(Pen1, this.PlotLeft, this.PlotTop, this.PlotWidth, this.PlotHeight);
-            e.Graphics.DrawString(this.Title, this.Font, Pen2.Brush, new PointF(this.PlotLeft, (this.TickLength/2)));
+            e.Graphics.DrawString(this.Title, this.Font, Brushes.Black, new PointF(this.PlotLeft, (this.TickLength/2)));
             double v1 = this.ScaleXMin;
             // Tick values accumulate by adding ScaleDX. Floating-point drift can skip the final
             // tick at ScaleXMax, and a zero or negative step never ends this loop.
@@ -431,7 +433,7 @@ namespace MyNamespace{
                 double scalePercentX = ((v1 - this.ScaleXMin)/(this.ScaleXMax - this.ScaleXMin));
                 int deviceX = (int)(this.PlotLeft + (int)(scalePercentX*this.PlotWidth));
                 int deviceY = (int)(this.Height - 2*this.TickLength);
-                e.Graphics.DrawString(label, this.Font, Pen2.Brush, new PointF(deviceX - labelWidth, deviceY));
+                e.Graphics.DrawString(label, this.Font, Brushes.Black, new PointF(deviceX - labelWidth, deviceY));
                 e.Graphics.DrawLine(Pen2, deviceX, this.PlotTop, deviceX, (this.PlotTop + this.TickLength));
                 e.Graphics.DrawLine(Pen2, deviceX, (this.PlotTop + this.PlotHeight), deviceX, ((this.PlotTop + this.PlotHeight) - this.TickLength));
                 v1 += this.ScaleDX;
@@ -448,12 +450,14 @@ namespace MyNamespace{
                 int deviceY = this.PlotLeft;
                 // Labels are right-aligned against the left edge and centred vertically on the
                 // tick.
-                e.Graphics.DrawString(label, this.Font, Pen2.Brush, new PointF(deviceY - labelWidth, (deviceX - this.TickLength/2)));
+                e.Graphics.DrawString(label, this.Font, Brushes.Black, new PointF(deviceY - labelWidth, (deviceX - this.TickLength/2)));
                 e.Graphics.DrawLine(Pen2, this.PlotLeft, deviceX, (this.PlotLeft + this.TickLength), deviceX);
                 e.Graphics.DrawLine(Pen2, (this.PlotLeft + this.PlotWidth), deviceX, ((this.PlotLeft + this.PlotWidth) + this.TickLength), deviceX);
                 v2 += this.ScaleDY;
             }
             CurveRenderer.PaintCurves(this, e, this.Curves);
+            Pen1.Dispose();
+            Pen2.Dispose();
         }
     
         public void OnMouseMove(object sender, MouseEventArgs e) {
