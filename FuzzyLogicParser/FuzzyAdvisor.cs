@@ -252,7 +252,7 @@ public static partial class FuzzyAdvisor
     /// Scores are added on top of the current ones, so calling this twice without reloading doubles
     /// every rule's contribution. The sort afterwards leaves the highest score first.
     /// </summary>
-    public void get_CalculateChoices()
+    public void CalculateChoices()
     {
       FuzzyAdvisor.ApplyRules(this, rules);
       choices = ListModule.SortWith<Tuple<string, double>>(new FuzzyAdvisor.ScoreComparer(), choices);

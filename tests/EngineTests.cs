@@ -34,7 +34,7 @@ public class EngineTests
     Assert.Equal(3, engine.FSets.Length);
     Assert.Equal(3, engine.FRules.Length);
     Assert.Equal(new[] { "Beach=0", "Museum=0" }, Scores(engine).Split(' ').OrderBy(s => s));
-    engine.get_CalculateChoices();
+    engine.CalculateChoices();
     Assert.Equal("Museum=2.4 Beach=1.5", Scores(engine));
   }
 
@@ -46,7 +46,7 @@ public class EngineTests
     var engine = new FuzzyAdvisor.FuzzyAdvisorEngine();
     // Another reader holding the file open must not stop the load.
     using (File.OpenRead(path)) engine.LoadFromFile(path);
-    engine.get_CalculateChoices();
+    engine.CalculateChoices();
     Assert.Equal("Museum=2.4 Beach=1.5", Scores(engine));
     engine.LoadFromFile(path);
     Assert.Equal(4, engine.FVars.Length);

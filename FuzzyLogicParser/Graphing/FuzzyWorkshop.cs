@@ -350,7 +350,7 @@ namespace MyNamespace
         public void btnCalculate_Click(object sender, EventArgs e)
         {
             // Engine is assigned only in btnParse_Click, so Parse must run before Calculate.
-            Engine.get_CalculateChoices();
+            Engine.CalculateChoices();
             ResultsGrid.Rows.Clear();
             // Unlike in btnParse_Click, the list is not reversed here, because the sort below sets
             // the final row order.

@@ -8,7 +8,7 @@ namespace MyNamespace
 {
     /// <summary>
     /// Fixed-size about box. The labels and button start out null, so each one must be given a
-    /// control instance before get_InitializeForm runs.
+    /// control instance before InitializeForm runs.
     /// </summary>
     public class AboutForm : Form
     {
@@ -28,7 +28,7 @@ namespace MyNamespace
             companyLabel = new Label();
             rightsLabel = new Label();
             okButton = new Button();
-            get_InitializeForm();
+            InitializeForm();
         }
 
         #region " INITIALIZE FORM "
@@ -36,7 +36,7 @@ namespace MyNamespace
         /// Only sets up properties on controls that already exist. Calling it while any field is
         /// still null throws a NullReferenceException at the first access.
         /// </summary>
-        public void get_InitializeForm()
+        public void InitializeForm()
         {
             FormBorderStyle = FormBorderStyle.FixedSingle;
             Text = "About Fuzzy Logic Parser";
