@@ -81,7 +81,7 @@ public static partial class FuzzyAdvisor
     {
       return new Tuple<double, double>(first, second);
     }
-    throw new Exception(string.Concat("Invalid FuzzySet Value on line ", ((object) line).ToString()));
+    throw new Exception(string.Concat("Invalid FuzzySet Value on line ", line.ToString()));
   }
   
   /// <summary>
@@ -363,7 +363,7 @@ public static partial class FuzzyAdvisor
           variables = FSharpList<FuzzyAdvisor.FuzzyVariable>.Cons(new FuzzyAdvisor.FuzzyVariable(a[1], a[0], number), variables);
           return;
         }
-        throw new Exception(string.Concat("Invalid Var on line ", ((object) iLine).ToString()));
+        throw new Exception(string.Concat("Invalid Var on line ", iLine.ToString()));
       }
       if (string.Equals(keyword, "FSET"))
       {
@@ -375,7 +375,7 @@ public static partial class FuzzyAdvisor
           sets = FSharpList<FuzzyAdvisor.FuzzySet>.Cons(fuzzySet, sets);
           return;
         }
-        throw new Exception(string.Concat("Invalid FSet on line ", ((object) iLine).ToString()));
+        throw new Exception(string.Concat("Invalid FSet on line ", iLine.ToString()));
       }
       if (string.Equals(keyword, "IF"))
       {
@@ -396,7 +396,7 @@ public static partial class FuzzyAdvisor
         }
         if (rule == null)
         {
-          throw new Exception(string.Concat("Invalid Rule on line ", ((object) iLine).ToString()));
+          throw new Exception(string.Concat("Invalid Rule on line ", iLine.ToString()));
         }
         rules = FSharpList<FuzzyAdvisor.FuzzyRule>.Cons(rule, rules);
         // Each distinct choice is added once with score 0.0, in order of first appearance in
@@ -407,7 +407,7 @@ public static partial class FuzzyAdvisor
         }
         return;
       }
-      throw new Exception(string.Concat("Invalid line ", string.Concat(((object) iLine).ToString(), string.Concat("= ", lineRead))));
+      throw new Exception(string.Concat("Invalid line ", string.Concat(iLine.ToString(), string.Concat("= ", lineRead))));
     }
   }
   

@@ -191,15 +191,15 @@ namespace Graphing
             public FSharpGraph @this;
             public void AddHandler(EventHandler h)
             {
-                ((Control)this.@this).SizeChanged += h;
+                this.@this.SizeChanged += h;
             }
             public void RemoveHandler(EventHandler h)
             {
-                ((Control)this.@this).SizeChanged -= h;
+                this.@this.SizeChanged -= h;
             }
             public void Add(Microsoft.FSharp.Core.FSharpFunc<EventArgs, Microsoft.FSharp.Core.Unit> f)
             {
-                ((Control)this.@this).SizeChanged += new EventHandler(new CurveRenderer.SizeChangedAdapter(f).Invoke);
+                this.@this.SizeChanged += new EventHandler(new CurveRenderer.SizeChangedAdapter(f).Invoke);
             }
         }
 
@@ -237,15 +237,15 @@ namespace Graphing
             public FSharpGraph @this;
             public void AddHandler(MouseEventHandler h)
             {
-                ((Control)this.@this).MouseUp += h;
+                this.@this.MouseUp += h;
             }
             public void RemoveHandler(MouseEventHandler h)
             {
-                ((Control)this.@this).MouseUp -= h;
+                this.@this.MouseUp -= h;
             }
             public void Add(Microsoft.FSharp.Core.FSharpFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> f)
             {
-                ((Control)this.@this).MouseUp += new MouseEventHandler(new CurveRenderer.MouseUpAdapter(f).Invoke);
+                this.@this.MouseUp += new MouseEventHandler(new CurveRenderer.MouseUpAdapter(f).Invoke);
             }
         }
 
@@ -283,15 +283,15 @@ namespace Graphing
             public FSharpGraph @this;
             public void AddHandler(MouseEventHandler h)
             {
-                ((Control)this.@this).MouseDown += h;
+                this.@this.MouseDown += h;
             }
             public void RemoveHandler(MouseEventHandler h)
             {
-                ((Control)this.@this).MouseDown -= h;
+                this.@this.MouseDown -= h;
             }
             public void Add(Microsoft.FSharp.Core.FSharpFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> f)
             {
-                ((Control)this.@this).MouseDown += new MouseEventHandler(new CurveRenderer.MouseDownAdapter(f).Invoke);
+                this.@this.MouseDown += new MouseEventHandler(new CurveRenderer.MouseDownAdapter(f).Invoke);
             }
         }
 
@@ -329,15 +329,15 @@ namespace Graphing
             public FSharpGraph @this;
             public void AddHandler(MouseEventHandler h)
             {
-                ((Control)this.@this).MouseMove += h;
+                this.@this.MouseMove += h;
             }
             public void RemoveHandler(MouseEventHandler h)
             {
-                ((Control)this.@this).MouseMove -= h;
+                this.@this.MouseMove -= h;
             }
             public void Add(Microsoft.FSharp.Core.FSharpFunc<MouseEventArgs, Microsoft.FSharp.Core.Unit> f)
             {
-                ((Control)this.@this).MouseMove += new MouseEventHandler(new CurveRenderer.MouseMoveAdapter(f).Invoke);
+                this.@this.MouseMove += new MouseEventHandler(new CurveRenderer.MouseMoveAdapter(f).Invoke);
             }
         }
 
@@ -375,15 +375,15 @@ namespace Graphing
             public FSharpGraph @this;
             public void AddHandler(PaintEventHandler h)
             {
-                ((Control)this.@this).Paint += h;
+                this.@this.Paint += h;
             }
             public void RemoveHandler(PaintEventHandler h)
             {
-                ((Control)this.@this).Paint -= h;
+                this.@this.Paint -= h;
             }
             public void Add(Microsoft.FSharp.Core.FSharpFunc<PaintEventArgs, Microsoft.FSharp.Core.Unit> f)
             {
-                ((Control)this.@this).Paint += new PaintEventHandler(new CurveRenderer.GraphPaintAdapter(f).Invoke);
+                this.@this.Paint += new PaintEventHandler(new CurveRenderer.GraphPaintAdapter(f).Invoke);
             }
         }
 

@@ -128,11 +128,11 @@ namespace Graphing
             }
             public void AddHandler(EventHandler handler)
             {
-                ((Control)eventTarget).Click += handler;
+                eventTarget.Click += handler;
             }
             public void RemoveHandler(EventHandler handler)
             {
-                ((Control)eventTarget).Click -= handler;
+                eventTarget.Click -= handler;
             }
             /// <summary>
             /// Each call creates a new adapter and keeps no reference to it, so a callback added
@@ -140,7 +140,7 @@ namespace Graphing
             /// </summary>
             public void Add(Microsoft.FSharp.Core.FSharpFunc<EventArgs, Microsoft.FSharp.Core.Unit> callback)
             {
-                ((Control)eventTarget).Click += new EventHandler(new AboutFormEvents.ClickAdapter(callback).Invoke);
+                eventTarget.Click += new EventHandler(new AboutFormEvents.ClickAdapter(callback).Invoke);
             }
         }
 

@@ -431,8 +431,8 @@ namespace MyNamespace{
                 // Half the label width, so each X label is centred under its tick.
                 float labelWidth = (sizef.Width/2);
                 double scalePercentX = ((v1 - this.ScaleXMin)/(this.ScaleXMax - this.ScaleXMin));
-                int deviceX = (int)(this.PlotLeft + (int)(scalePercentX*this.PlotWidth));
-                int deviceY = (int)(this.Height - 2*this.TickLength);
+                int deviceX = this.PlotLeft + (int)(scalePercentX*this.PlotWidth);
+                int deviceY = this.Height - 2*this.TickLength;
                 e.Graphics.DrawString(label, this.Font, Brushes.Black, new PointF(deviceX - labelWidth, deviceY));
                 e.Graphics.DrawLine(Pen2, deviceX, this.PlotTop, deviceX, (this.PlotTop + this.TickLength));
                 e.Graphics.DrawLine(Pen2, deviceX, (this.PlotTop + this.PlotHeight), deviceX, ((this.PlotTop + this.PlotHeight) - this.TickLength));
