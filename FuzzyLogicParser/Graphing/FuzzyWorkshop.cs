@@ -136,22 +136,17 @@ namespace MyNamespace
 
             FileMenu.Text = "&File";
             OpenMenu.Text = "&Open";
-            MenuItem menuItem = OpenMenu;
-            menuItem.Click += new EventHandler(mnuFileOpen_Click);
+            OpenMenu.Click += new EventHandler(mnuFileOpen_Click);
             SaveMenu.Text = "&Save";
-            menuItem = SaveMenu;
-            menuItem.Click += new EventHandler(mnuFileSave_Click);
+            SaveMenu.Click += new EventHandler(mnuFileSave_Click);
             SaveAsMenu.Text = "Save &As";
-            menuItem = SaveAsMenu;
-            menuItem.Click += new EventHandler(mnuFileSaveAs_Click);
+            SaveAsMenu.Click += new EventHandler(mnuFileSaveAs_Click);
             ExitMenu.Text = "E&xit";
-            menuItem = ExitMenu;
-            menuItem.Click += new EventHandler(mnuFileExit_Click);
+            ExitMenu.Click += new EventHandler(mnuFileExit_Click);
             FileMenu.MenuItems.AddRange(new MenuItem[] { OpenMenu, SaveMenu, SaveAsMenu, ExitMenu });
             HelpMenu.Text = "&Help";
             AboutMenu.Text = "&About";
-            menuItem = AboutMenu;
-            menuItem.Click += new EventHandler(mnuHelpAbout_Click);
+            AboutMenu.Click += new EventHandler(mnuHelpAbout_Click);
             HelpMenu.MenuItems.AddRange(new MenuItem[] { AboutMenu });
             MainMenuBar.MenuItems.AddRange(new MenuItem[] { FileMenu, HelpMenu });
             Menu = MainMenuBar;
@@ -170,8 +165,7 @@ namespace MyNamespace
             // Anchored to the bottom only: it keeps its distance from the bottom edge and shifts
             // sideways to stay centred as the tab widens.
             ParseButton.Anchor = AnchorStyles.Bottom;
-            Button button = ParseButton;
-            button.Click += new EventHandler(btnParse_Click);
+            ParseButton.Click += new EventHandler(btnParse_Click);
 
             FuzzySetsLabel.Text = "Fuzzy Sets";
             FuzzySetsLabel.Location = new System.Drawing.Point(5, 2);
@@ -182,8 +176,7 @@ namespace MyNamespace
             FuzzySetsList.Width = 135;
             FuzzySetsList.Height = 80;
             FuzzySetsList.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Bottom;
-            ListBox listBox = FuzzySetsList;
-            listBox.MouseDoubleClick += new MouseEventHandler(lstFuzzySets_DoubleClick);
+            FuzzySetsList.MouseDoubleClick += new MouseEventHandler(lstFuzzySets_DoubleClick);
 
             VariablesLabel.Text = "Variables";
             VariablesLabel.Location = new System.Drawing.Point(146, 2);
@@ -193,8 +186,7 @@ namespace MyNamespace
             VariablesList.Width = 50;
             VariablesList.Height = 80;
             VariablesList.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right | AnchorStyles.Bottom;
-            listBox = VariablesList;
-            listBox.MouseDoubleClick += new MouseEventHandler(lstVariables_DoubleClick);
+            VariablesList.MouseDoubleClick += new MouseEventHandler(lstVariables_DoubleClick);
 
             ResultsLabel.Text = "Results";
             ResultsLabel.Location = new System.Drawing.Point(5, 2);
@@ -204,8 +196,7 @@ namespace MyNamespace
             RulesList.Width = 190;
             RulesList.Height = 80;
             RulesList.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right | AnchorStyles.Bottom;
-            listBox = RulesList;
-            listBox.MouseDoubleClick += new MouseEventHandler(lstRules_DoubleClick);
+            RulesList.MouseDoubleClick += new MouseEventHandler(lstRules_DoubleClick);
 
             ResultsGrid.Location = new System.Drawing.Point(5, 19);
             ResultsGrid.Width = 190;
@@ -228,8 +219,7 @@ namespace MyNamespace
             CalculateButton.Text = "&Calculate";
             CalculateButton.Location = new System.Drawing.Point(65, 75);
             CalculateButton.Anchor = AnchorStyles.Bottom;
-            button = CalculateButton;
-            button.Click += new EventHandler(btnCalculate_Click);
+            CalculateButton.Click += new EventHandler(btnCalculate_Click);
 
             OpenDialog.Filter = "Text files|*.txt|All files|*.*";
             OpenDialog.FilterIndex = 1;
@@ -264,10 +254,9 @@ namespace MyNamespace
         }
         public void mnuFileSave_Click(object sender, EventArgs e)
         {
-            string path = CurrentFilePath;
             // An empty path means no file has been chosen yet, so Save falls back to Save As and
             // asks for one.
-            if (string.Equals(path, ""))
+            if (string.Equals(CurrentFilePath, ""))
             {
                 mnuFileSaveAs_Click(sender, e);
             }

@@ -193,11 +193,8 @@ namespace MyNamespace{
                 return new Tuple<double, double>(this.ScaleXMinimum, this.ScaleXMaximum);
             }
             set {
-                Tuple<double, double> patternInput = value;
-                double maxV = patternInput.Item2;
-                double minV = patternInput.Item1;
-                this.ScaleXMinimum = minV;
-                this.ScaleXMaximum = maxV;
+                this.ScaleXMinimum = value.Item1;
+                this.ScaleXMaximum = value.Item2;
                 this.AutoScaleXEnabled = false;
             }
         }
@@ -207,11 +204,8 @@ namespace MyNamespace{
                 return new Tuple<double, double>(this.ScaleYMinimum, this.ScaleYMaximum);
             }
             set {
-                Tuple<double, double> patternInput = value;
-                double maxV = patternInput.Item2;
-                double minV = patternInput.Item1;
-                this.ScaleYMinimum = minV;
-                this.ScaleYMaximum = maxV;
+                this.ScaleYMinimum = value.Item1;
+                this.ScaleYMaximum = value.Item2;
                 this.AutoScaleYEnabled = false;
             }
         }

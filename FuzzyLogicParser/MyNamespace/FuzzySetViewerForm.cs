@@ -92,9 +92,7 @@ namespace MyNamespace{
             // Each (point, membership) pair in the set definition becomes one CurvePoint. X stays
             // auto-scaled, so adding the curve recomputes the X range from these points.
             GraphCurve c1 = this.Graph.Curve(ListModule.Map(FSharpFunc<Tuple<double,double>,CurvePoint>.FromConverter(delegate(Tuple<double,double> c) {
-                double p = c.Item1;
-                double m1 = c.Item2;
-                return  new CurvePoint(p, m1);
+                return new CurvePoint(c.Item1, c.Item2);
             }), this.SourceSet.Def));
             c1.LineColor = Color.Red;
             c1.SelectedColor = Color.Blue;
