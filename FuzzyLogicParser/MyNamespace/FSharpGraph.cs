@@ -410,11 +410,11 @@ namespace MyNamespace{
         /// the curves. Pens and brushes are created on each paint and disposed at its end.
         /// </summary>
         public void OnGraphPaint(object sender, PaintEventArgs e) {
-            Pen Pen1 = new Pen(Color.Black);
-            Pen Pen2 = new Pen(Color.Black);
+            Pen framePen = new Pen(Color.Black);
+            Pen tickPen = new Pen(Color.Black);
             using (SolidBrush backBrush = new SolidBrush(this.BackColor)) e.Graphics.FillRectangle(backBrush, 0, 0, (this.Width - 1), (this.Height - 1));
             using (SolidBrush plotBrush = new SolidBrush(Color.White)) e.Graphics.FillRectangle(plotBrush, this.PlotLeft, this.PlotTop, this.PlotWidth, this.PlotHeight);
-            e.Graphics.DrawRectangle(Pen1, this.PlotLeft, this.PlotTop, this.PlotWidth, this.PlotHeight);
+            e.Graphics.DrawRectangle(framePen, this.PlotLeft, this.PlotTop, this.PlotWidth, this.PlotHeight);
             e.Graphics.DrawString(this.Title, this.Font, Brushes.Black, new PointF(this.PlotLeft, (this.TickLength/2)));
             double v1 = this.ScaleXMin;
             // Tick values accumulate by adding ScaleDX. Floating-point drift can skip the final
@@ -428,8 +428,8 @@ namespace MyNamespace{
                 int deviceX = this.PlotLeft + (int)(scalePercentX*this.PlotWidth);
                 int deviceY = this.Height - 2*this.TickLength;
                 e.Graphics.DrawString(label, this.Font, Brushes.Black, new PointF(deviceX - labelWidth, deviceY));
-                e.Graphics.DrawLine(Pen2, deviceX, this.PlotTop, deviceX, (this.PlotTop + this.TickLength));
-                e.Graphics.DrawLine(Pen2, deviceX, (this.PlotTop + this.PlotHeight), deviceX, ((this.PlotTop + this.PlotHeight) - this.TickLength));
+                e.Graphics.DrawLine(tickPen, deviceX, this.PlotTop, deviceX, (this.PlotTop + this.TickLength));
+                e.Graphics.DrawLine(tickPen, deviceX, (this.PlotTop + this.PlotHeight), deviceX, ((this.PlotTop + this.PlotHeight) - this.TickLength));
                 v1 += this.ScaleDX;
             }
             double v2 = this.ScaleYMin;
@@ -438,20 +438,20 @@ namespace MyNamespace{
                 SizeF sizef = e.Graphics.MeasureString(label, this.Font);
                 float labelWidth = sizef.Width;
                 double scalePercentY = ((v2 - this.ScaleYMin)/(this.ScaleYMax - this.ScaleYMin));
-                // Despite its name this is the pixel row. The Y axis is flipped so ScaleYMin sits
+                // The Y axis is flipped so ScaleYMin sits
                 // at the bottom edge of the plot.
-                int deviceX = (this.PlotTop + this.PlotHeight) - (int)(scalePercentY*this.PlotHeight);
-                int deviceY = this.PlotLeft;
+                int deviceY = (this.PlotTop + this.PlotHeight) - (int)(scalePercentY*this.PlotHeight);
+                int deviceX = this.PlotLeft;
                 // Labels are right-aligned against the left edge and centred vertically on the
                 // tick.
-                e.Graphics.DrawString(label, this.Font, Brushes.Black, new PointF(deviceY - labelWidth, (deviceX - this.TickLength/2)));
-                e.Graphics.DrawLine(Pen2, this.PlotLeft, deviceX, (this.PlotLeft + this.TickLength), deviceX);
-                e.Graphics.DrawLine(Pen2, (this.PlotLeft + this.PlotWidth), deviceX, ((this.PlotLeft + this.PlotWidth) + this.TickLength), deviceX);
+                e.Graphics.DrawString(label, this.Font, Brushes.Black, new PointF(deviceX - labelWidth, (deviceY - this.TickLength/2)));
+                e.Graphics.DrawLine(tickPen, this.PlotLeft, deviceY, (this.PlotLeft + this.TickLength), deviceY);
+                e.Graphics.DrawLine(tickPen, (this.PlotLeft + this.PlotWidth), deviceY, ((this.PlotLeft + this.PlotWidth) + this.TickLength), deviceY);
                 v2 += this.ScaleDY;
             }
             CurveRenderer.PaintCurves(this, e, this.Curves);
-            Pen1.Dispose();
-            Pen2.Dispose();
+            framePen.Dispose();
+            tickPen.Dispose();
         }
     
         public void OnMouseMove(object sender, MouseEventArgs e) {
