@@ -167,10 +167,10 @@ public static partial class FuzzyAdvisor
       this.@this = @this;
     }
 
-    public override int Invoke(int iLine, string x)
+    public override int Invoke(int iLine, string line)
     {
       int lineNumber = iLine + 1;
-      this.@this.ParseLine<int>(x, lineNumber);
+      this.@this.ParseLine<int>(line, lineNumber);
       return iLine + 1;
     }
   }

@@ -405,7 +405,7 @@ namespace Graphing
         [Serializable]
         internal class DoubleBinaryAction : Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<double, double, Microsoft.FSharp.Core.Unit>
         {
-            public override Microsoft.FSharp.Core.Unit Invoke(double _arg2, double _arg1)
+            public override Microsoft.FSharp.Core.Unit Invoke(double x, double y)
             {
                 return null;
             }

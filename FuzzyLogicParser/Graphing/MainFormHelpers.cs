@@ -16,14 +16,14 @@ namespace Graphing
 	/// </summary>
 	internal static class MainFormHelpers
 	{
-		internal static string FormatMatchingSets(FuzzyVariable c, Microsoft.FSharp.Collections.FSharpList<FuzzySet> fsets)
+		internal static string FormatMatchingSets(FuzzyVariable variable, Microsoft.FSharp.Collections.FSharpList<FuzzySet> sets)
 		{
 			string result = "";
-			foreach (FuzzySet e in fsets) {
-				if (string.Equals(e.Context, c.Context)) {
+			foreach (FuzzySet fuzzySet in sets) {
+				if (string.Equals(fuzzySet.Context, variable.Context)) {
 					// Each match adds a line starting with "\n\r", so an empty result means no set
 					// shares the variable's context.
-					result += "\n\r" + FormatMembership(e.Name, e.Value(c.Value));
+					result += "\n\r" + FormatMembership(fuzzySet.Name, fuzzySet.Value(variable.Value));
 				}
 			}
 			return result;
@@ -36,21 +36,21 @@ namespace Graphing
 			return printer.Invoke(name).Invoke(value);
 		}
 		
-		internal static void AppendObjectRow<T, U>(MainForm c, T e, U s)
+		internal static void AppendObjectRow<T, U>(MainForm form, T choice, U score)
 		{
 			// Rows.Add returns the new row's index, and the cells are filled through it.
-			DataGridViewRow row = c.ResultsGrid.Rows[c.ResultsGrid.Rows.Add()];
-			row.Cells[0].Value = e;
-			row.Cells[1].Value = s.ToString();
+			DataGridViewRow row = form.ResultsGrid.Rows[form.ResultsGrid.Rows.Add()];
+			row.Cells[0].Value = choice;
+			row.Cells[1].Value = score.ToString();
 		}
 		
-		internal static void AppendFormattedRow<T>(MainForm c, T e, double s)
+		internal static void AppendFormattedRow<T>(MainForm form, T choice, double score)
 		{
-			DataGridViewRow row = c.ResultsGrid.Rows[c.ResultsGrid.Rows.Add()];
-			row.Cells[0].Value = e;
+			DataGridViewRow row = form.ResultsGrid.Rows[form.ResultsGrid.Rows.Add()];
+			row.Cells[0].Value = choice;
 			// "%5.3f" pads to five characters, so 0.5 becomes "0.500".
 			var format = new PrintfFormat<FSharpFunc<double, string>, Unit, string, string, double>("%5.3f");
-			row.Cells[1].Value = ExtraTopLevelOperators.PrintFormatToString(format).Invoke(s);
+			row.Cells[1].Value = ExtraTopLevelOperators.PrintFormatToString(format).Invoke(score);
 		}
 		
 		/// <summary>
@@ -71,11 +71,11 @@ namespace Graphing
 			}
 		}
 		
-		internal class VariableListAdder : ListAdder<FuzzyVariable> { public VariableListAdder(MainForm c) : base(c.VariablesList) {} }
+		internal class VariableListAdder : ListAdder<FuzzyVariable> { public VariableListAdder(MainForm form) : base(form.VariablesList) {} }
 		
-		internal class FuzzySetListAdder : ListAdder<FuzzySet> { public FuzzySetListAdder(MainForm c) : base(c.FuzzySetsList) {} }
+		internal class FuzzySetListAdder : ListAdder<FuzzySet> { public FuzzySetListAdder(MainForm form) : base(form.FuzzySetsList) {} }
 		
-		internal class RuleListAdder : ListAdder<FuzzyRule> { public RuleListAdder(MainForm c) : base(c.RulesList) {} }
+		internal class RuleListAdder : ListAdder<FuzzyRule> { public RuleListAdder(MainForm form) : base(form.RulesList) {} }
 		
 		/// <summary>
 		/// Writes each (choice, score) it is given as a row, the score as it prints.
@@ -83,14 +83,14 @@ namespace Graphing
 		[Serializable]
 		internal class ValueRowAppender : FSharpFunc<Tuple<string, double>, Unit>
 		{
-			public MainForm c;
-			public ValueRowAppender(MainForm c)
+			public MainForm form;
+			public ValueRowAppender(MainForm form)
 			{
-				this.c = c;
+				this.form = form;
 			}
 			public override Unit Invoke(Tuple<string, double> x)
 			{
-				AppendObjectRow(c, x.Item1, x.Item2);
+				AppendObjectRow(form, x.Item1, x.Item2);
 				return null;
 			}
 		}
@@ -101,14 +101,14 @@ namespace Graphing
 		[Serializable]
 		internal class DoubleRowAppender : FSharpFunc<Tuple<string, double>, Unit>
 		{
-			public MainForm c;
-			public DoubleRowAppender(MainForm c)
+			public MainForm form;
+			public DoubleRowAppender(MainForm form)
 			{
-				this.c = c;
+				this.form = form;
 			}
 			public override Unit Invoke(Tuple<string, double> x)
 			{
-				AppendFormattedRow(c, x.Item1, x.Item2);
+				AppendFormattedRow(form, x.Item1, x.Item2);
 				return null;
 			}
 		}
